@@ -1,0 +1,33 @@
+using System;
+using System.Windows.Controls;
+using System.Windows.Media;
+using Levfier.Proccessors.Filters;
+
+namespace Levfier.GUI.EditorControls.Filters
+{
+    [Serializable]
+    public partial class LowShelfIIRControl : ProccessorControl
+    {
+        public static readonly string ControlName = "Low-Shelf";
+
+		public LowShelfIIRControl()
+		{
+            this.InitializeComponent();
+            // Each Low-Shelf block owns its own LowShelfIIR instance, created together with the
+            // control.
+            proccessor = new LowShelfIIR();
+		}
+
+        public override void Select(object sender)
+        {
+            border.BorderBrush = selectedBrush;
+        }
+
+        public override void Unselect(object sender)
+        {
+            // The border keeps its 2-pixel thickness when transparent, so deselecting does not
+            // resize the block.
+            border.BorderBrush = Brushes.Transparent;
+        }
+	}
+}

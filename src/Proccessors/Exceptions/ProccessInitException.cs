@@ -1,0 +1,19 @@
+using System;
+
+namespace Levfier.Proccessors.Exceptions
+{
+	/// <summary>
+	/// 音声処理用の例外クラスです。
+	/// </summary>
+	public class ProccessInitException : ProccessException
+	{
+		/// <summary>
+		/// コンストラクタです。
+		/// </summary>
+		/// <param name="message">例外のメッセージです</param>
+		/// <param name="innerException">内部例外</param>
+		public ProccessInitException(string message, Exception innerException)
+			: base(message, innerException)
+		{ }
+	}
+}
