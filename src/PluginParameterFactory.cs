@@ -3,13 +3,8 @@ using Jacobi.Vst.Framework;
 using Levfier.GUI;
 using Levfier.FileIO;
 using System.Windows;
-using Levfier.GUI.AvalonDock;
 using Levfier.GUI.EditorControls;
-using Levfier.GUI.EditorControls.Amplifier;
 using Levfier.GUI.MenuLabels;
-using Levfier.GUI.AvalonDock.DockableContents;
-using Levfier.GUI.AvalonDock.DockableContents.Meters;
-using Levfier.GUI.AvalonDock.DockableContents.WebView;
 using Levfier.GUI.Status;
 
 

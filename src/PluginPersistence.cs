@@ -3,14 +3,9 @@ using Jacobi.Vst.Framework;
 using Levfier.GUI;
 using System.IO;
 using Levfier.FileIO;
-using Levfier.GUI.AvalonDock;
-using Levfier.GUI.AvalonDock.DockableContents;
 using Levfier.GUI.EditorControls;
-using Levfier.GUI.EditorControls.Amplifier;
 using Levfier.GUI.MenuLabels;
 using System.Windows;
-using Levfier.GUI.AvalonDock.DockableContents.Meters;
-using Levfier.GUI.AvalonDock.DockableContents.WebView;
 using Levfier.GUI.Status;
 
 namespace Levfier

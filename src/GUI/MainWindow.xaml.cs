@@ -56,8 +56,9 @@ namespace Levfier.GUI
 		public IEnumerable<IStatusCreatable> GetStatusCreaters()
 		{
 			// Every canvas child must implement IStatusCreatable, because Cast throws
-			// InvalidCastException otherwise.
-			return ampEditCanvas.Children.Cast<IStatusCreatable>();
+			// InvalidCastException otherwise. The main parameters go with them, as in SaveMenu_Click.
+			return ampEditCanvas.Children.Cast<IStatusCreatable>()
+				.Concat(this.mainParameterStack.mainParameterStack.Children.Cast<IStatusCreatable>());
 		}
 		/// <summary>
 		/// If no amplifier is set yet, the statuses wait here and SetAmplifier loads them once the
@@ -68,6 +69,8 @@ namespace Levfier.GUI
 			this.initStatuses = statuses;
 			if(this.Amp != null)
 			{
+				// Replaces the current design, as LoadMenu_Click does.
+				this.DeleteAllControlFromCanvas();
 				this.LoadStatuses(this.initStatuses);
 			}
 		}
@@ -156,7 +159,7 @@ namespace Levfier.GUI
 					// SetAmplifier and not from the file, so they are found on the canvas by Id.
 					if(chainStatus.UpperId.Contains("Input"))
 					{
-						var input = this.GetEditorControlFromCanvas(chainStatus.UpperId).First();
+						var input = this.GetEditorControlFromCanvas(chainStatus.UpperId).FirstOrDefault();
 						if(input == null)
 						{
 							input = this.GetEditorControlFromCanvas("Input1").First();
@@ -170,7 +173,7 @@ namespace Levfier.GUI
 					dynamic lower;
 					if(chainStatus.LowerId.Contains("Output"))
 					{
-						var output = this.GetEditorControlFromCanvas(chainStatus.LowerId).First();
+						var output = this.GetEditorControlFromCanvas(chainStatus.LowerId).FirstOrDefault();
 						if(output == null)
 						{
 							output = this.GetEditorControlFromCanvas("Output1").First();

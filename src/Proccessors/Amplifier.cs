@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Jacobi.Vst.Core;
-using Levfier.Proccessors.Oscillator;
 using Levfier.Proccessors.Chains;
 
 namespace Levfier.Proccessors

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
-using Levfier.GUI.EditorControls.PropertyEditorViews;
 using System.Windows;
 using Levfier.GUI.Status;
 using System.Reflection;

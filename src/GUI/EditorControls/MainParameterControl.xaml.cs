@@ -5,7 +5,6 @@ using System.Windows.Controls;
 
 using Levfier.Proccessors.Parameters;
 using Levfier.GUI.EditorControls.Parameters;
-using Levfier.GUI.DataContext;
 using Levfier.GUI.Status;
 using Levfier.Proccessors;
 

@@ -35,7 +35,7 @@ namespace Levfier.GUI.EditorControls
         private void RegisterSlider(ProccessParameter parameter)
         {
             // Parameters of any other type get no editor.
-            if (ParameterType.Double == parameter.Type)
+            if (ParameterType.Value == parameter.Type)
             {
                 ParameterSlider parameterSlider = new ParameterSlider();
                 parameterSlider.RegisterParam(parameter);

@@ -44,7 +44,7 @@ namespace Levfier.GUI.EditorControls
         /// <param name="parameter"></param>
         private void RegisterSlider(ProccessParameter parameter)
         {
-            // Only the Bool and Float types get a control. A parameter of any other type is
+            // Only the Bool and Value types get a control. A parameter of any other type is
             // skipped with no message.
             if (ParameterType.Bool == parameter.Type)
             {
@@ -52,7 +52,7 @@ namespace Levfier.GUI.EditorControls
                 paramSwitch.RegisterParam(parameter);
                 this.parameterStack.Children.Add(paramSwitch);
             }
-            else if (ParameterType.Float == parameter.Type)
+            else if (ParameterType.Value == parameter.Type)
             {
                 ParameterSliderVertical paramSlider = new ParameterSliderVertical();
                 paramSlider.RegisterParam(parameter);

@@ -2,7 +2,6 @@ using Levfier.Proccessors.Parameters;
 using Levfier.Proccessors.Filters;
 using Levfier.Proccessors.Gain;
 using Levfier.Proccessors.Chains;
-using Levfier.Proccessors.Parameters.Types;
 using Levfier.Proccessors.ArithmeticLogicUnits;
 
 namespace Levfier.Proccessors.EQs
@@ -24,7 +23,7 @@ namespace Levfier.Proccessors.EQs
         /// Feeds the same input buffer to all three filters; each band's output reaches the adder
         /// through its own gain stage.
         /// </summary>
-        public override void Proccess(float[] input)
+        public override void Proccess(double[] input)
         {
             // With no downstream chain set there is nowhere to send the summed result, so the
             // block is dropped.
@@ -40,7 +39,7 @@ namespace Levfier.Proccessors.EQs
         /// <summary>
         /// Unused because Proccess is overridden and routes through the internal filters directly.
         /// </summary>
-        protected override void InnerProccess(float[] inputBuffer, float[] outputBuffer)
+        protected override void InnerProccess(double[] inputBuffer, double[] outputBuffer)
         {
             //nothing to do.
         }
@@ -99,7 +98,7 @@ namespace Levfier.Proccessors.EQs
             lowGainParam.MaxValue = 10.0f;
             lowGainParam.MinValue = 0.0f;
             lowGainParam.Step = 0.05f;
-            lowGainParam.ValueChanged += new ValueChangedEventHandler(LowGainParam_ValueChanged);
+            lowGainParam.ValueChanged += new CurrentValueChanged(LowGainParam_ValueChanged);
             parameters.Add(lowGainParam.Name, lowGainParam);
             middleGainParam = new ProccessParameter();
             middleGainParam.Name = "Middle";
@@ -107,7 +106,7 @@ namespace Levfier.Proccessors.EQs
             middleGainParam.MaxValue = 10.0f;
             middleGainParam.MinValue = 0.0f;
             middleGainParam.Step = 0.05f;
-            middleGainParam.ValueChanged += new ValueChangedEventHandler(MiddleGainParam_ValueChanged);
+            middleGainParam.ValueChanged += new CurrentValueChanged(MiddleGainParam_ValueChanged);
             parameters.Add(middleGainParam.Name, middleGainParam);
             highGainParam = new ProccessParameter();
             highGainParam.Name = "High";
@@ -115,7 +114,7 @@ namespace Levfier.Proccessors.EQs
             highGainParam.MaxValue = 10.0f;
             highGainParam.MinValue = 0.0f;
             highGainParam.Step = 0.05f;
-            highGainParam.ValueChanged += new ValueChangedEventHandler(HighGainParam_ValueChanged);
+            highGainParam.ValueChanged += new CurrentValueChanged(HighGainParam_ValueChanged);
             parameters.Add(highGainParam.Name, highGainParam);
         }
 

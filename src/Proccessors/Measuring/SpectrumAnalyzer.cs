@@ -3,8 +3,6 @@ using Levfier.Proccessors.Parameters;
 
 namespace Levfier.Proccessors.Measuring
 {
-    public delegate void Update();
-
     public class SpectrumAnalyzer:Proccessor
     {
         /// <summary>

@@ -118,10 +118,7 @@ namespace Levfier.Proccessors.NoiseReduction
 
             parameters.Add(accuracyParam.Name, accuracyParam);
 
-            // InitFFT must run first so subtractionValues exists at the new size before it is
-            // filled.
             InitFFT();
-            EffectParam_ValueChanged(null);
         }
 
         private void EffectParam_ValueChanged(object sender)
@@ -176,9 +173,9 @@ namespace Levfier.Proccessors.NoiseReduction
                 window = new double[sampleCount];
                 preResult = new double[sampleCount >> 1];
 
-                // The new array is all zeros until EffectParam_ValueChanged refills it, so an
-                // accuracy or rate change clears the slope.
+                // Refilled at the new size, so an accuracy or rate change keeps the slope.
                 subtractionValues = new double[frameSize];
+                EffectParam_ValueChanged(null);
             
                 InitWindow();
             }

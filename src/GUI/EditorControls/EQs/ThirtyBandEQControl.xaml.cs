@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Levfier.Proccessors;
-using Levfier.GUI.EditorControls.PropertyEditorViews;
 using Levfier.Proccessors.EQs;
 
 namespace Levfier.GUI.EditorControls.EQs

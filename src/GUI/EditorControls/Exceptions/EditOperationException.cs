@@ -16,6 +16,12 @@ namespace Levfier.GUI.EditorControls.Exceptions
     /// </summary>
     public class IllegalEditOperationException : EditOperationException
     {
+        public IllegalEditOperationException(string message)
+            : base(message, null)
+        {
+
+        }
+
         public IllegalEditOperationException(string message, System.Exception inner)
             : base(message, inner)
         {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Levfier.GUI.EditorControls.Beats;
 using Levfier.Proccessors.Chains;
 using Levfier.GUI.EditorControls.Exceptions;
 using Levfier.GUI.EditorControls.Chains;

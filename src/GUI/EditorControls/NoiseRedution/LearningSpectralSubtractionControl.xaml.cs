@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Levfier.Proccessors.NoiseReduction;
-using Levfier.GUI.EditorControls.CommonWindows;
 
 namespace Levfier.GUI.EditorControls.NoiseRedution
 {
@@ -23,7 +22,7 @@ namespace Levfier.GUI.EditorControls.NoiseRedution
         {
             // Selection is shown only by the border colour. Unselect restores the transparent
             // brush set in the XAML.
-            this.border.BorderBrush = ProccessorControl.selectedBrush;
+            this.border.BorderBrush = this.selectedBrush;
         }
 
         public override void Unselect(object sender)

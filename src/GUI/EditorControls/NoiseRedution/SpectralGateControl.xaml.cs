@@ -24,7 +24,7 @@ namespace Levfier.GUI.EditorControls.NoiseRedution
         {
             // Selection is shown only by the border colour. Unselect puts back the transparent
             // brush the XAML starts with.
-            this.border.BorderBrush = ProccessorControl.selectedBrush;
+            this.border.BorderBrush = this.selectedBrush;
         }
 
         public override void Unselect(object sender)

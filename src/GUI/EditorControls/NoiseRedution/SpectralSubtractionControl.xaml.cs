@@ -23,7 +23,7 @@ namespace Levfier.GUI.EditorControls.NoiseRedution
         {
             // Selection is shown only by the border colour. Unselect restores the transparent
             // starting brush.
-            this.border.BorderBrush = ProccessorControl.selectedBrush;
+            this.border.BorderBrush = this.selectedBrush;
         }
 
         public override void Unselect(object sender)

@@ -1,5 +1,4 @@
 using Levfier.GUI.EditorControls;
-using Levfier.Properties;
 using Levfier.Proccessors.Parameters;
 using System;
 using System.Collections.Generic;

@@ -6,7 +6,6 @@ using System.ComponentModel;
 
 
 using Levfier.Proccessors.Parameters;
-using Levfier.GUI.DataContext;
 
 namespace Levfier.GUI.EditorControls.Parameters
 {
