@@ -106,10 +106,7 @@ namespace Levfier.Tests
         public void AdderSumsTwoChainsOnceBothHaveArrived()
         {
             Rig.Host();
-            Rig rig = new Rig(2);
-            Adder adder = new Adder();
-            Rig.Join(rig.Amp.InputChains[0], adder).SetProccessor(rig.Amp.OutputChains[0]);
-            rig.Amp.InputChains[1].SetProccessor(adder);
+            Rig rig = new Rig(2).Merge(new Adder());
             int flows = 0;
             rig.Amp.OutputChains[0].OutputVolumeChanged += value => flows++;
 
@@ -123,10 +120,7 @@ namespace Levfier.Tests
         public void TestProccessorScalesTheMainInputByThePeakOfTheOther()
         {
             Rig.Host();
-            Rig rig = new Rig(2);
-            TestProccessor test = new TestProccessor();
-            Rig.Join(rig.Amp.InputChains[0], test).SetProccessor(rig.Amp.OutputChains[0]);
-            rig.Amp.InputChains[1].SetProccessor(test);
+            Rig rig = new Rig(2).Merge(new TestProccessor());
 
             float[] output = rig.Play(2, n => 0.5, n => (n % 2 == 0) ? 0.8 : -0.8)[0];
 

@@ -73,6 +73,17 @@ namespace Levfier.Tests
         }
 
         /// <summary>
+        /// Both input channels into the stage and the stage into the first output channel, as two
+        /// links into one control join them.
+        /// </summary>
+        public Rig Merge(IProccessable stage)
+        {
+            Join(this.Amp.InputChains[0], stage).SetProccessor(this.Amp.OutputChains[0]);
+            this.Amp.InputChains[1].SetProccessor(stage);
+            return this;
+        }
+
+        /// <summary>
         /// Plays the blocks, each input channel its signal of the sample's number, and returns
         /// every output channel whole.
         /// </summary>
