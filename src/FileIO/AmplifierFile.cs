@@ -16,7 +16,8 @@ namespace Levfier.FileIO
     #region コンストラクタ
     public AmplifierFile()
     {
-      // アセンブリの解決を傍受
+      // アセンブリの解決を傍受（静的なハンドラを外してから付けるので、登録は一つだけ）
+      AppDomain.CurrentDomain.AssemblyResolve -= new ResolveEventHandler(CurrentDomain_AssemblyResolve);
       AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(CurrentDomain_AssemblyResolve);
     }
     #endregion
@@ -72,7 +73,8 @@ namespace Levfier.FileIO
     /// </summary>
     public IEnumerable<ControlStatus> ReadFromStream(Stream stream)
     {
-      IFormatter serialize = new BinaryFormatter();
+      // ステータスの型以外は読み込まない
+      IFormatter serialize = new BinaryFormatter() { Binder = new StatusBinder() };
       object obj = serialize.Deserialize(stream);
       IList<ControlStatus> list = obj as IList<ControlStatus>;
       if (list == null)
@@ -93,12 +95,45 @@ namespace Levfier.FileIO
     }
 
     /// <summary>
-    /// アセンブリがロードされていない場合、ロードを掛ける
+    /// このアセンブリがロードされていない場合、ロードを掛ける（他のアセンブリは解決しない）
     /// </summary>
-    private System.Reflection.Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
+    private static System.Reflection.Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
     {
+      if (new AssemblyName(args.Name).Name != System.Reflection.Assembly.GetExecutingAssembly().GetName().Name)
+        return null;
       string location = System.Reflection.Assembly.GetExecutingAssembly().Location.ToString();
       return System.Reflection.Assembly.LoadFrom(location);
+    }
+    #endregion
+
+    #region 内部クラス
+    /// <summary>
+    /// ファイルから読み込める型を、ステータスとそのリストと配列に限る
+    /// </summary>
+    private class StatusBinder : SerializationBinder
+    {
+      private static readonly Type[] StatusTypes = new Type[]
+      {
+        typeof(ControlStatus), typeof(ChainControlStatus), typeof(EditorControlStatus),
+        typeof(MainParameterStatus), typeof(ParameterStatus), typeof(System.Windows.Point)
+      };
+
+      public override Type BindToType(string assemblyName, string typeName)
+      {
+        Type type = Type.GetType(typeName + ", " + assemblyName);
+        if (type == null || !IsStatusType(type))
+          throw new FileReadFailException("ファイルの読み込みに失敗しました。");
+        return type;
+      }
+
+      private static bool IsStatusType(Type type)
+      {
+        if (type.IsArray)
+          return IsStatusType(type.GetElementType());
+        if (type.IsGenericType)
+          return type.GetGenericTypeDefinition() == typeof(List<>) && IsStatusType(type.GetGenericArguments()[0]);
+        return StatusTypes.Contains(type);
+      }
     }
     #endregion
   }

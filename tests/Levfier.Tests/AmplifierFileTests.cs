@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -30,6 +31,14 @@ namespace Levfier.Tests
             }
 
             public string Id { get; set; }
+        }
+
+        /// <summary>
+        /// A status type from outside the plug-in.
+        /// </summary>
+        [Serializable]
+        private class ForeignStatus : ControlStatus
+        {
         }
 
         private static IEnumerable<IStatusCreatable> Design()
@@ -98,6 +107,12 @@ namespace Levfier.Tests
             new BinaryFormatter().Serialize(stream, "no design");
             stream.Position = 0;
 
+            Assert.Throws<FileReadFailException>(() => new AmplifierFile().ReadFromStream(stream));
+
+            // Only the plug-in's own status types are read back.
+            stream = new MemoryStream();
+            new BinaryFormatter().Serialize(stream, new List<ControlStatus>() { new ForeignStatus() { Name = "Foreign", Id = "F1" } });
+            stream.Position = 0;
             Assert.Throws<FileReadFailException>(() => new AmplifierFile().ReadFromStream(stream));
         }
     }
