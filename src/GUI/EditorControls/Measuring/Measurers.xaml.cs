@@ -51,12 +51,13 @@ namespace Levfier.GUI.EditorControls.Measuring
         }
 
         /// <summary>
-        /// A closed WPF window cannot be shown again, so the reference is cleared and the next
-        /// click builds a new one.
+        /// A closed WPF window cannot be shown again, so the reference is cleared and the toggle
+        /// unchecked; the next click builds a new one.
         /// </summary>
         private void Window_Closed(object sender, EventArgs e)
         {
             window = null;
+            viewButton.IsChecked = false;
         }
 
         public void Delete()

@@ -31,13 +31,19 @@ namespace Levfier.GUI.EditorControls.Measuring
             // image panel.
             this.stack.Children.Insert(2, new ProccessorPropertyEditorView(this.parameters));
             // Redraws every 50 ms, about 20 frames per second. The timer keeps ticking while the
-            // window is hidden.
+            // window is hidden and stops when it is closed.
             this.dispatcherTimer = new DispatcherTimer(DispatcherPriority.Render)
             {
                 Interval = new TimeSpan(0, 0, 0, 0, 50)
             };
             this.dispatcherTimer.Tick += new EventHandler(this.Analyzer_UpdateNotify);
             this.dispatcherTimer.Start();
+        }
+
+        protected override void OnClosed(EventArgs e)
+        {
+            this.dispatcherTimer.Stop();
+            base.OnClosed(e);
         }
 
         private void Analyzer_UpdateNotify(object sender, EventArgs e)

@@ -142,9 +142,9 @@ namespace Levfier.GUI.EditorControls.Measuring
             DrawingVisual visual = new DrawingVisual();
             DrawingContext drawingContext = visual.RenderOpen();
 
-            // Only the first half of the array is plotted. Bin i sits at i * FreqAccuracy Hz, and
-            // in log mode bin 0 gives Math.Log(0), negative infinity, for its X.
-            for (int i = 0; i < powerSpectrum.Length / 2; i++)
+            // Only the first half of the array is plotted. Bin i sits at i * FreqAccuracy Hz; bin 0
+            // is left out, since in log mode Math.Log(0) would give negative infinity for its X.
+            for (int i = 1; i < powerSpectrum.Length / 2; i++)
             {
                 double x = this.GetXAxis(i * this.analyzer.FreqAccuracy, freqMode);
                 Point power = new Point(x, this.GetYAxis(powerSpectrum[i], powerMode));

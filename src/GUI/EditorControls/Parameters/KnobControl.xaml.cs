@@ -161,7 +161,8 @@ namespace Levfier.GUI.EditorControls.Parameters
             }
             else
             {
-                valueAsDouble = z - Math.PI / 2;
+                // The lower-right quarter (0 < z < π/2) lies outside the scale and gives 0.
+                valueAsDouble = Math.Max(0, z - Math.PI / 2);
             }
             // 値を正規化
             valueAsDouble /= 3 * Math.PI / 2;

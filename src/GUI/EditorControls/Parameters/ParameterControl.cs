@@ -49,7 +49,7 @@ namespace Levfier.GUI.EditorControls.Parameters
         public override UserControl GetPropertyEditorView()
         {
             // There is no view until SetParameters has supplied a parameter set; the view is built
-            // on the first call and reused after that.
+            // on the first call after it and reused until the next set.
             if (parameters != null)
             {
                 if (propertyControl == null)
@@ -93,6 +93,7 @@ namespace Levfier.GUI.EditorControls.Parameters
         public void SetParameters(IDictionary<string, ProccessParameter> parameters)
         {
             this.parameters = parameters;
+            this.propertyControl = null;
         }
 
         /// <summary>

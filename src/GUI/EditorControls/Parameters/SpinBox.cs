@@ -16,7 +16,7 @@ namespace Levfier.GUI.EditorControls.Parameters
             {
                 if (value > MaxValue) this.value = MaxValue;
                 else if (value < MinValue) this.value = MinValue;
-                this.value = value;
+                else this.value = value;
             }
         }
 
@@ -29,6 +29,9 @@ namespace Levfier.GUI.EditorControls.Parameters
         public SpinBox()
             : base()
         {
+            // No range until one is set, so typed values pass until then.
+            this.MaxValue = double.MaxValue;
+            this.MinValue = double.MinValue;
             this.TextChanged += this.TextBox_TextChanged;
         }
         #endregion
@@ -42,10 +45,10 @@ namespace Levfier.GUI.EditorControls.Parameters
             textBox.Text = System.Text.RegularExpressions.Regex.Replace(textBox.Text, @"[^0-9+-.]", "");
 
             double result;
-            // Text that does not parse, such as a lone "-", empties the box and sets Value to 0.
+            // Text that does not parse yet, such as a lone "-" or ".", stays in the box and sets
+            // Value to 0.
             if (!double.TryParse(textBox.Text, out result))
             {
-                textBox.Text = "";
                 this.Value = 0;
             }
             else
