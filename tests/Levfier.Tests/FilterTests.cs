@@ -33,9 +33,11 @@ namespace Levfier.Tests
         [InlineData("Filters.PeakIIR", "Gain[dB]", 12, 1000, 3.98, 50, 1.05)]
         public void FiltersPassTheirBandAndCutOrLeaveTheRest(string name, string parameter, double value, double band, double bandGain, double other, double otherMaxGain)
         {
-            Rig.Host();
+            // Made at another rate, the filter follows the host's rate once it is set.
+            VSTParameterManager.GetInstance().SampleRate = Rig.SampleRate / 10;
             Proccessor filter = Create(name);
             filter.GetParameters()[parameter].Value = value;
+            Rig.Host();
             Rig rig = new Rig().Chain(0, filter);
 
             Assert.Equal(bandGain, Gain(rig, band), 1);
@@ -59,6 +61,18 @@ namespace Levfier.Tests
 
             Assert.InRange(Gain(rig, inBand) / inBandBefore, 3.0, 100.0);
             Assert.InRange(Gain(rig, outOfBand) / outOfBandBefore, 0.9, 1.1);
+        }
+
+        [Fact]
+        public void ThreeBandEqMidBandFollowsItsFrequency()
+        {
+            Rig.Host();
+            Proccessor eq = Create("EQs.ThreeBandEQ");
+            eq.GetParameters()["Mid[dB]"].Value = 12;
+            eq.GetParameters()["Mid Freq[Hz]"].Value = 300;
+            Rig rig = new Rig().Chain(0, eq);
+
+            Assert.Equal(3.98, Gain(rig, 300), 1);
         }
     }
 }

@@ -72,6 +72,9 @@ namespace Levfier.Tests
             learning.GetParameters()["Learning Mode"].Value = 1;
             Assert.Equal(0.01, Rig.Peak(rig.Play(noise, 8)), 3);
             learning.GetParameters()["Learning Mode"].Value = 0;
+            // Switching maxhold on and off after learning keeps the learned level.
+            learning.GetParameters()["Maxhold Mode"].Value = 1;
+            learning.GetParameters()["Maxhold Mode"].Value = 0;
 
             Assert.InRange(Rig.Peak(rig.Play(noise, 8)), 0, 0.002);
             Assert.Equal(0.5, Rig.Peak(rig.Play(Rig.Tone(5000, 0.5), 8)), 1);

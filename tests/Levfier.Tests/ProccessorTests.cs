@@ -54,6 +54,10 @@ namespace Levfier.Tests
             Assert.Equal(-1.0 / 3, curve[1], 5);
             soft.GetParameters()["Gain[dB]"].Value = 20;
             Assert.InRange(softRig.Play(n => 1, 1).Max(), 0.99, 0.999);
+            // A value under the range is held at its lowest setting, which still passes sound.
+            soft.GetParameters()["Hardness"].Value = 0;
+            Assert.Equal(soft.GetParameters()["Hardness"].MinValue, soft.GetParameters()["Hardness"].Value);
+            Assert.InRange(softRig.Play(n => 1, 1).Max(), 0.1, 0.999);
 
             // Half the curve (Hardness 5) and half the clamped line.
             MiddleClipper middle = new MiddleClipper();

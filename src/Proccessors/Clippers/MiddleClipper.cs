@@ -60,7 +60,8 @@ namespace Levfier.Proccessors.Clippers
             hardnessParam.Name = "Hardness";
             hardnessParam.Value = 5.0;
             hardnessParam.MaxValue = 10.0;
-            hardnessParam.MinValue = 1.0;
+            // One step above 1, since a Hardness of 1 gives ln(1) = 0 and flattens the curve to 0.
+            hardnessParam.MinValue = 1.1;
             hardnessParam.Step = 0.1;
             parameters.Add(hardnessParam.Name, hardnessParam);
 

@@ -28,6 +28,13 @@ namespace Levfier.Proccessors.EQs
             // With no downstream chain set there is nowhere to send the summed result, so the
             // block is dropped.
             if (lowerChain == null) return;
+            // Bypassed, the input passes unchanged.
+            if (bypass)
+            {
+                ProccessBypass(input, lowerChain.GetBuffer());
+                lowerChain.FlowSounds();
+                return;
+            }
             // The adder's output target is only set here, so a chain attached later takes effect
             // on the next block.
             adder.SetLowerChain(lowerChain);

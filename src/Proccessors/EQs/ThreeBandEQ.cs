@@ -68,8 +68,8 @@ namespace Levfier.Proccessors.EQs
 			middle.GetParameters()["Gain[dB]"].Name = "Mid[dB]";
 			middle.GetParameters()["QFactor"].Name = "Mid Contour";
 			high.GetParameters()["Gain[dB]"].Name = "High[dB]";
-			// A parameter not owned by any filter; changing it moves the low and high corner
-			// frequencies.
+			// A parameter not owned by any filter; changing it moves the middle peak and the low
+			// and high corner frequencies.
 			middleFreqParam = new ProccessParameter();
 			middleFreqParam.Name = "Mid Freq[Hz]";
 			// The default of 1000 maps to 500 and 2000, the same as the initial low and high
@@ -90,8 +90,9 @@ namespace Levfier.Proccessors.EQs
 		private void MiddleFreqParam_ValueChanged(object sender)
 		{
 			var param = sender as ProccessParameter;
-			// Low tracks half and high twice the value; at the maximum of 2000 these are 1000 and
-			// 4000, and at 0 both are 0.
+			// The middle peak sits at the value, low tracks half and high twice it; at the maximum
+			// of 2000 these are 1000 and 4000, and at 0 all three stop at their 10 Hz minimum.
+			middle.GetParameters()["Freq[Hz]"].Value = param.Value;
 			low.GetParameters()["Freq[Hz]"].Value = param.Value / 2.0;
 			high.GetParameters()["Freq[Hz]"].Value = param.Value * 2.0;
 		}

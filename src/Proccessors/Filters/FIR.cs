@@ -50,7 +50,7 @@ namespace Levfier.Proccessors.Filters
             filterLengthParam.MinValue = 3;
             // Steps of 2 from 3 keep the tap count odd, so the filter has a centre tap.
             filterLengthParam.Step = 2;
-            filterLengthParam.ValueChanged += InitFilter;
+            filterLengthParam.ValueChanged += LockedInitFilter;
             parameters.Add(filterLengthParam.Name, filterLengthParam);
             
             cutOffFreqParam = new ProccessParameter();
@@ -59,8 +59,12 @@ namespace Levfier.Proccessors.Filters
             cutOffFreqParam.MaxValue = 16000;
             cutOffFreqParam.MinValue = 10;
             cutOffFreqParam.Step = 10;
-            cutOffFreqParam.ValueChanged += InitFilter;
+            cutOffFreqParam.ValueChanged += LockedInitFilter;
             parameters.Add(cutOffFreqParam.Name, cutOffFreqParam);
+
+            // The coefficients depend on the sample rate, so they are rebuilt when the host rate
+            // changes.
+            VSTParameterManager.GetInstance().SampleRateChanged += ChangeSampleRate;
 
             // Builds the buffers and coefficients once the parameters exist; the sender is not
             // used here.
@@ -68,6 +72,19 @@ namespace Levfier.Proccessors.Filters
         }
 
         protected abstract void InitFilter(object sender);
+
+        private void LockedInitFilter(object sender)
+        {
+            lock (lockObj)
+            {
+                InitFilter(sender);
+            }
+        }
+
+        private void ChangeSampleRate(double value)
+        {
+            LockedInitFilter(this);
+        }
 
         private void AddInputValueToBuffer(double value)
         {
@@ -79,11 +96,12 @@ namespace Levfier.Proccessors.Filters
 
         private double GetValueFromBuffer(int index)
         {
-            // Adding the length keeps the dividend non-negative before %, because C# % keeps the
-            // sign; with index 0, length 31 and write position 5, this reads slot 5.
+            // Index 0 is the newest sample, one before the write position. Adding the length keeps
+            // the dividend non-negative before %, because C# % keeps the sign; with index 0, length
+            // 31 and write position 5, this reads slot 4.
             return
                 inputRingBuffer[
-                    (inputRingBufferIndex - index + inputRingBuffer.Length)%inputRingBuffer.Length];
+                    (inputRingBufferIndex - 1 - index + inputRingBuffer.Length)%inputRingBuffer.Length];
         }
     }
 }

@@ -199,9 +199,8 @@ namespace Levfier.Proccessors.Measuring
         {
             for (int i = 0; i < frameSize; i++)
             {
-                // The window is shaped over sampleCount points, not frameSize, so samples past
-                // sampleCount get values outside the main window.
-                window[i] = CommonMath.GetHanningWindowValue(i, sampleCount);
+                // The window spans the whole frame, which may hold more than one block.
+                window[i] = CommonMath.GetHanningWindowValue(i, frameSize);
             }
         }
 

@@ -45,6 +45,11 @@ namespace Levfier.Proccessors.NoiseReduction
         /// </summary>
         private int learningCounter = 0;
 
+        /// <summary>
+        /// Shared with InitFFT, so a resize cannot swap the arrays mid-block.
+        /// </summary>
+        private object lockObj = new object();
+
         public LearningSpectralSubtraction()
         {
             VSTParameterManager.GetInstance().SampleCountChanged += new ValueChanged(SpectralSubtraction_SampleCountChanged);
@@ -53,81 +58,84 @@ namespace Levfier.Proccessors.NoiseReduction
 
         protected override void InnerProccess(double[] inputBuffer, double[] outputBuffer)
         {
-            // Each block is handled as two half-block hops with 50% overlap.
-            int halfSampleCount = sampleCount / 2;
-            // Scales the learned noise power before it is subtracted; 0 dB subtracts it as
-            // learned.
-            double effect = ProccessParameter.ConvertDBToValue(reductionParam.Value);
-            double tmp = 0;
-            double scale = 0;
-
-            for (int g = 0; g < 2; g++)
+            lock (lockObj)
             {
-                // Slides in the next half block so the window always covers the last full block.
-                PushInputFrameHalf(inputBuffer, g * halfSampleCount);
-                ApplyWindow(rawData, inputReal);
-                CommonMath.FFT(inputReal, inputImage, out outputReal, out outputImage, bitSize);
+                // Each block is handled as two half-block hops with 50% overlap.
+                int halfSampleCount = sampleCount / 2;
+                // Scales the learned noise power before it is subtracted; 0 dB subtracts it as
+                // learned.
+                double effect = ProccessParameter.ConvertDBToValue(reductionParam.Value);
+                double tmp = 0;
+                double scale = 0;
 
-                for (int i = 0; i < frameSize; i++)
+                for (int g = 0; g < 2; g++)
                 {
-                    tmp = outputReal[i] * outputReal[i] + outputImage[i] * outputImage[i];
+                    // Slides in the next half block so the window always covers the last full block.
+                    PushInputFrameHalf(inputBuffer, g * halfSampleCount);
+                    ApplyWindow(rawData, inputReal);
+                    CommonMath.FFT(inputReal, inputImage, out outputReal, out outputImage, bitSize);
+
+                    for (int i = 0; i < frameSize; i++)
+                    {
+                        tmp = outputReal[i] * outputReal[i] + outputImage[i] * outputImage[i];
                 
-                    if (mode == ReductionMode)
-                    {
-                        // Empty bins are zeroed to avoid dividing by zero.
-                        if (0 != tmp)
+                        if (mode == ReductionMode)
                         {
-                            // Power subtraction ratio: a bin with power 4 and noise 1 keeps a
-                            // scale of 0.75.
-                            scale = (tmp - learningPower[i] * effect) / tmp;
-                        }
-                        else
-                        { scale = 0; }
+                            // Empty bins are zeroed to avoid dividing by zero.
+                            if (0 != tmp)
+                            {
+                                // Power subtraction ratio: a bin with power 4 and noise 1 keeps a
+                                // scale of 0.75.
+                                scale = (tmp - learningPower[i] * effect) / tmp;
+                            }
+                            else
+                            { scale = 0; }
 
-                        if (0 > scale)
+                            if (0 > scale)
+                            {
+                                scale = 0;
+                            }
+                            else if (maxHold == MaxHoldMode)
+                            { scale = 1; }
+
+                            //Scaling
+                            outputReal[i] *= scale;
+                            outputImage[i] *= scale;
+                        }
+                        else if (mode == LearningMode)
                         {
-                            scale = 0;
+                            //Adding of Learning Data. average mode or maxhold mode.
+                            if (maxHold == AverageMode)
+                            { learningPower[i] += tmp; }
+                            else if (maxHold == MaxHoldMode && tmp > learningPower[i])
+                            { learningPower[i] = tmp; }
                         }
-                        else if (maxHold == MaxHoldMode)
-                        { scale = 1; }
 
-                        //Scaling
-                        outputReal[i] *= scale;
-                        outputImage[i] *= scale;
-                    }
-                    else if (mode == LearningMode)
-                    {
-                        //Adding of Learning Data. average mode or maxhold mode.
-                        if (maxHold == AverageMode)
-                        { learningPower[i] += tmp; }
-                        else if (maxHold == MaxHoldMode && tmp > learningPower[i])
-                        { learningPower[i] = tmp; }
                     }
 
+                    // One count per FFT frame, so each block adds two.
+                    if (mode == LearningMode)
+                    { learningCounter++; }
+
+                    // Both hops must be inverted before overlap-add, since output mixes hop 0 with hop
+                    // 1.
+                    CommonMath.IFFT(outputReal, outputImage, out reulstReal[g], out resultImage[g], bitSize);
                 }
 
-                // One count per FFT frame, so each block adds two.
-                if (mode == LearningMode)
-                { learningCounter++; }
-
-                // Both hops must be inverted before overlap-add, since output mixes hop 0 with hop
-                // 1.
-                CommonMath.IFFT(outputReal, outputImage, out reulstReal[g], out resultImage[g], bitSize);
-            }
-
-            for (int i = 0; i < halfSampleCount; i++)
-            {
-                // The first half overlaps with the tail saved from the previous block.
-                outputBuffer[i] = reulstReal[0][i] + preResult[i];
-            }
-            for (int i = halfSampleCount; i < sampleCount; i++)
-            {
-                outputBuffer[i] = reulstReal[0][i] + reulstReal[1][i - halfSampleCount];
-            }
-            for (int i = 0; i < halfSampleCount; i++)
-            {
-                // Saves the tail of the second hop for the next block's overlap.
-                preResult[i] = reulstReal[1][i + halfSampleCount];
+                for (int i = 0; i < halfSampleCount; i++)
+                {
+                    // The first half overlaps with the tail saved from the previous block.
+                    outputBuffer[i] = reulstReal[0][i] + preResult[i];
+                }
+                for (int i = halfSampleCount; i < sampleCount; i++)
+                {
+                    outputBuffer[i] = reulstReal[0][i] + reulstReal[1][i - halfSampleCount];
+                }
+                for (int i = 0; i < halfSampleCount; i++)
+                {
+                    // Saves the tail of the second hop for the next block's overlap.
+                    preResult[i] = reulstReal[1][i + halfSampleCount];
+                }
             }
         }
 
@@ -182,15 +190,16 @@ namespace Levfier.Proccessors.NoiseReduction
 
         private  void learningModeParam_ValueChanged(object sender)
         {
+            bool learningEnds = (mode == LearningMode);
             mode = (int)learningModeParam.Value;
             maxHold = (int)maxHoldModeParam.Value;
 
             //学習解除時に平均値を求める
-            if (mode == ReductionMode && maxHold == AverageMode)
+            // Only when learning ends, and only over learned frames, so the sum is divided once.
+            if (learningEnds && learningCounter > 0 && mode == ReductionMode && maxHold == AverageMode)
             {
                 for (int i = 0; i < learningPower.Length; i++)
                 {
-                    // A counter of zero would give NaN or infinity here.
                     learningPower[i] = learningPower[i] / learningCounter;
                 }
             }
@@ -212,42 +221,45 @@ namespace Levfier.Proccessors.NoiseReduction
 
         private void InitFFT()
         {
-            double accuracy = accuracyParam.Value;
-            double sampleRate = VSTParameterManager.GetInstance().SampleRate;
-            sampleCount = VSTParameterManager.GetInstance().SampleCount;
-
-            frameSize = 1;
-            int c = 0;
-            while (frameSize < sampleCount)
+            lock (lockObj)
             {
-                frameSize = (int)Math.Pow(2, c);
-                bitSize = c;
-                c++;
+                double accuracy = accuracyParam.Value;
+                double sampleRate = VSTParameterManager.GetInstance().SampleRate;
+                sampleCount = VSTParameterManager.GetInstance().SampleCount;
+
+                frameSize = 1;
+                int c = 0;
+                while (frameSize < sampleCount)
+                {
+                    frameSize = (int)Math.Pow(2, c);
+                    bitSize = c;
+                    c++;
+                }
+
+                int j = bitSize;
+                while (sampleRate / frameSize > accuracy)
+                {
+                    frameSize = (int)Math.Pow(2, j);
+                    bitSize = j;
+                    j++;
+                }
+
+                rawData = new double[sampleCount];
+                inputReal = new double[frameSize];
+                inputImage = new double[frameSize];
+                reulstReal = new double[2][];
+                resultImage = new double[2][];
+                window = new double[sampleCount];
+                // Holds half a block of overlap tail.
+                preResult = new double[sampleCount >> 1];
+
+                // Reallocating clears the learned noise profile whenever the rate, count or accuracy
+                // changes.
+                learningPower = new double[frameSize];
+
+
+                InitWindow();
             }
-
-            int j = bitSize;
-            while (sampleRate / frameSize > accuracy)
-            {
-                frameSize = (int)Math.Pow(2, j);
-                bitSize = j;
-                j++;
-            }
-
-            rawData = new double[sampleCount];
-            inputReal = new double[frameSize];
-            inputImage = new double[frameSize];
-            reulstReal = new double[2][];
-            resultImage = new double[2][];
-            window = new double[sampleCount];
-            // Holds half a block of overlap tail.
-            preResult = new double[sampleCount >> 1];
-
-            // Reallocating clears the learned noise profile whenever the rate, count or accuracy
-            // changes.
-            learningPower = new double[frameSize];
-
-
-            InitWindow();
         }
 
         private void SpectralSubtraction_SampleCountChanged(double value)

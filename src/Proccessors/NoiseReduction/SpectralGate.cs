@@ -95,6 +95,11 @@ namespace Levfier.Proccessors.NoiseReduction
         /// </summary>
         private int[] gate;
 
+        /// <summary>
+        /// Shared with InitFFT, so a resize cannot swap the arrays mid-block.
+        /// </summary>
+        private object lockObj = new object();
+
         #endregion 宣言
 
         #region 初期化
@@ -119,73 +124,76 @@ namespace Levfier.Proccessors.NoiseReduction
         /// <param name="outputBuffer">出力音声配列</param>
         protected override void InnerProccess(double[] inputBuffer, double[] outputBuffer)
         {
-            // Each call is split into two half-steps; with sampleCount 512 each step shifts in 256
-            // new samples and reuses the previous 256.
-            int halfFrameSize = sampleCount / 2;//フレームサイズ(オーバーラップを考慮し、半分とします。
-            double oParam = ProccessParameter.ConvertDBToValue(openThresholdParam.Value);
-            // Squared because the test below compares against power (re²+im²), not magnitude; -100
-            // dB gives 1e-5, squared 1e-10.
-            double openThreshold = oParam * oParam;
-            double cParam = ProccessParameter.ConvertDBToValue(closeThresholdParam.Value);
-            double closeThreshold = cParam * cParam;
-
-            double power = 0;
-
-            //フレーム単位で処理　オーバーラップを考慮して２回処理を行う
-            for (int i = 0; i < 2; i++)
+            lock (lockObj)
             {
-                //前半、後半のオーバーラップ分に分けて処理するため、
-                //旧データと新データを交換
-                PushInputFrameHalf(inputBuffer, i * halfFrameSize);
-                // Only the first sampleCount entries of inputReal are written; any entries up to
-                // frameSize stay zero and act as zero padding.
-                ApplyWindow(rawData, inputReal);//取り出した信号データに窓掛け　
+                // Each call is split into two half-steps; with sampleCount 512 each step shifts in 256
+                // new samples and reuses the previous 256.
+                int halfFrameSize = sampleCount / 2;//フレームサイズ(オーバーラップを考慮し、半分とします。
+                double oParam = ProccessParameter.ConvertDBToValue(openThresholdParam.Value);
+                // Squared because the test below compares against power (re²+im²), not magnitude; -100
+                // dB gives 1e-5, squared 1e-10.
+                double openThreshold = oParam * oParam;
+                double cParam = ProccessParameter.ConvertDBToValue(closeThresholdParam.Value);
+                double closeThreshold = cParam * cParam;
 
-                CommonMath.FFT(inputReal, inputImage, out outputReal, out outputImage, bitSize);//FFT
+                double power = 0;
 
-                for (int j = 0; j < frameSize; j++)
+                //フレーム単位で処理　オーバーラップを考慮して２回処理を行う
+                for (int i = 0; i < 2; i++)
                 {
-                    power = (outputReal[j] * outputReal[j]) + (outputImage[j] * outputImage[j]);
-                    // Hysteresis: an open bin closes only below the close threshold and a closed
-                    // bin opens only above the open threshold, so a bin between the two keeps its
-                    // state.
-                    if (gate[j] > 0)
-                    {
-                        if (power < closeThreshold)
-                        {
-                            gate[j] = 0;
-                        }
-                    }
-                    else
-                    {
-                        if (power > openThreshold)
-                        {
-                            gate[j] = 1;
-                        }
-                    }
-                    // Multiplying by 0 or 1 passes or removes the bin whole; no partial
-                    // attenuation is applied.
-                    outputReal[j] *= gate[j];
-                    outputImage[j] *= gate[j];             
-                }
+                    //前半、後半のオーバーラップ分に分けて処理するため、
+                    //旧データと新データを交換
+                    PushInputFrameHalf(inputBuffer, i * halfFrameSize);
+                    // Only the first sampleCount entries of inputReal are written; any entries up to
+                    // frameSize stay zero and act as zero padding.
+                    ApplyWindow(rawData, inputReal);//取り出した信号データに窓掛け　
 
-                CommonMath.IFFT(outputReal, outputImage, out reulstReal[i], out resultImage[i], bitSize); //IFFT  
-            }
-            // The output is assembled from only the real parts of the inverse transforms; indexes
-            // past sampleCount are never read, so padded tail samples are dropped.
-            for (int i = 0; i < halfFrameSize; i++)
-            {
-                outputBuffer[i] = reulstReal[0][i] + preResult[i];
-            }
-            for (int i = halfFrameSize; i < sampleCount; i++)
-            {
-                outputBuffer[i] = reulstReal[0][i] + reulstReal[1][i - halfFrameSize];
-            }
-            for (int i = 0; i < halfFrameSize; i++)
-            {
-                // The tail of the second frame is saved to overlap with the next call's first
-                // frame.
-                preResult[i] = reulstReal[1][i + halfFrameSize];
+                    CommonMath.FFT(inputReal, inputImage, out outputReal, out outputImage, bitSize);//FFT
+
+                    for (int j = 0; j < frameSize; j++)
+                    {
+                        power = (outputReal[j] * outputReal[j]) + (outputImage[j] * outputImage[j]);
+                        // Hysteresis: an open bin closes only below the close threshold and a closed
+                        // bin opens only above the open threshold, so a bin between the two keeps its
+                        // state.
+                        if (gate[j] > 0)
+                        {
+                            if (power < closeThreshold)
+                            {
+                                gate[j] = 0;
+                            }
+                        }
+                        else
+                        {
+                            if (power > openThreshold)
+                            {
+                                gate[j] = 1;
+                            }
+                        }
+                        // Multiplying by 0 or 1 passes or removes the bin whole; no partial
+                        // attenuation is applied.
+                        outputReal[j] *= gate[j];
+                        outputImage[j] *= gate[j];             
+                    }
+
+                    CommonMath.IFFT(outputReal, outputImage, out reulstReal[i], out resultImage[i], bitSize); //IFFT  
+                }
+                // The output is assembled from only the real parts of the inverse transforms; indexes
+                // past sampleCount are never read, so padded tail samples are dropped.
+                for (int i = 0; i < halfFrameSize; i++)
+                {
+                    outputBuffer[i] = reulstReal[0][i] + preResult[i];
+                }
+                for (int i = halfFrameSize; i < sampleCount; i++)
+                {
+                    outputBuffer[i] = reulstReal[0][i] + reulstReal[1][i - halfFrameSize];
+                }
+                for (int i = 0; i < halfFrameSize; i++)
+                {
+                    // The tail of the second frame is saved to overlap with the next call's first
+                    // frame.
+                    preResult[i] = reulstReal[1][i + halfFrameSize];
+                }
             }
         }
         #endregion
@@ -252,53 +260,56 @@ namespace Levfier.Proccessors.NoiseReduction
         /// </summary>
         private void InitFFT()
         {
-            // Upper bound on the bin width in Hz; the frame grows until sampleRate / frameSize is
-            // no more than this.
-            double minFreqBin = accuracyParam.Value;
-            double sampleRate = VSTParameterManager.GetInstance().SampleRate;
-            sampleCount = VSTParameterManager.GetInstance().SampleCount;
-
-            frameSize = 1;
-            int exp = 0;
-
-            // Finds the smallest power of two not below sampleCount; for 512 it ends at frameSize
-            // 512 and bitSize 9. With sampleCount 0 the loop does not run and bitSize keeps its
-            // previous value.
-            while (frameSize < sampleCount)
+            lock (lockObj)
             {
-                frameSize = (int)System.Math.Pow(2, exp);
-                bitSize = exp;
-                exp++;
+                // Upper bound on the bin width in Hz; the frame grows until sampleRate / frameSize is
+                // no more than this.
+                double minFreqBin = accuracyParam.Value;
+                double sampleRate = VSTParameterManager.GetInstance().SampleRate;
+                sampleCount = VSTParameterManager.GetInstance().SampleCount;
+
+                frameSize = 1;
+                int exp = 0;
+
+                // Finds the smallest power of two not below sampleCount; for 512 it ends at frameSize
+                // 512 and bitSize 9. With sampleCount 0 the loop does not run and bitSize keeps its
+                // previous value.
+                while (frameSize < sampleCount)
+                {
+                    frameSize = (int)System.Math.Pow(2, exp);
+                    bitSize = exp;
+                    exp++;
+                }
+
+                int minExp = bitSize;
+                // Doubles the frame until the bin width is fine enough; at 44100 Hz and 500 Hz
+                // accuracy a 512 frame gives about 86 Hz, so it is kept. With sampleRate 0 this loop
+                // does not run.
+                while ((sampleRate / frameSize) > minFreqBin)
+                {
+                    frameSize = (int)System.Math.Pow(2, minExp);
+                    bitSize = minExp;
+                    minExp++;
+                }
+
+                rawData = new double[sampleCount];
+                inputReal = new double[frameSize];
+                inputImage = new double[frameSize];
+
+
+                reulstReal = new double[2][];
+                resultImage = new double[2][];
+
+                window = new double[sampleCount];
+
+                // Rounding down means an odd sampleCount leaves its last sample outside the two
+                // half-steps.
+                preResult = new double[sampleCount / 2];
+
+                gate = new int[frameSize];
+
+                InitWindow();
             }
-
-            int minExp = bitSize;
-            // Doubles the frame until the bin width is fine enough; at 44100 Hz and 500 Hz
-            // accuracy a 512 frame gives about 86 Hz, so it is kept. With sampleRate 0 this loop
-            // does not run.
-            while ((sampleRate / frameSize) > minFreqBin)
-            {
-                frameSize = (int)System.Math.Pow(2, minExp);
-                bitSize = minExp;
-                minExp++;
-            }
-
-            rawData = new double[sampleCount];
-            inputReal = new double[frameSize];
-            inputImage = new double[frameSize];
-
-
-            reulstReal = new double[2][];
-            resultImage = new double[2][];
-
-            window = new double[sampleCount];
-
-            // Rounding down means an odd sampleCount leaves its last sample outside the two
-            // half-steps.
-            preResult = new double[sampleCount / 2];
-
-            gate = new int[frameSize];
-
-            InitWindow();
         }
 
         private void SpectralSubtraction_SampleCountChanged(double value)

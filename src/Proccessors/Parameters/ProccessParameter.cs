@@ -43,8 +43,7 @@ namespace Levfier.Proccessors.Parameters
             }
             set
             {
-                // These branches set the field, but line 653 always overwrites it with the raw
-                // value, so the stored value is not limited to the range.
+                // The stored value is limited to the range.
                 if (value > MaxValue)
                 {
                     this.value = MaxValue;
@@ -53,7 +52,10 @@ namespace Levfier.Proccessors.Parameters
                 {
                     this.value = MinValue;
                 }
-                this.value = value;
+                else
+                {
+                    this.value = value;
+                }
                 
                 if (ValueChanged != null)
                 {
@@ -88,6 +90,10 @@ namespace Levfier.Proccessors.Parameters
             IsUsed = false;
 
             Type = ParameterType.Value;
+
+            // No range until one is set, so a value given before its range is kept as it is.
+            MaxValue = double.MaxValue;
+            MinValue = double.MinValue;
 
             // "hh" is the 12-hour clock, so times twelve hours apart format the same; uniqueness
             // rests on the counter.

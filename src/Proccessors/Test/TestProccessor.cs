@@ -81,9 +81,9 @@ namespace Levfier.Proccessors.Test
                 {
                     // Ramps linearly from the previous round's peak to this round's over the
                     // block, which avoids a step in gain; with maxOld 0, max 1 and length 4 the
-                    // factors are 0, 0.25, 0.5 and 0.75.
+                    // factors are 0, 0.25, 0.5 and 0.75. Bypassed, the main input passes unchanged.
                     double strength = maxOld + ((max - maxOld) * i / inputBuffer.Length);
-                    outputBuffer[i] = mainInput[i] * strength * val;
+                    outputBuffer[i] = bypass ? mainInput[i] : mainInput[i] * strength * val;
 
                 }
                 // Resets the peak for the next round and keeps it as the start of the next ramp.
