@@ -4,9 +4,4 @@ namespace Levfier.Proccessors.Parameters
     /// Raised with the parameter whose current value changed as sender.
     /// </summary>
     public delegate void CurrentValueChanged(object sender);
-
-    /// <summary>
-    /// Value is a continuous setting; Bool is on/off.
-    /// </summary>
-    public enum ParameterType { Value, Bool }
 }
