@@ -60,12 +60,10 @@ namespace Levfier.FileIO
     /// </summary>
     public IEnumerable<ControlStatus> ReadFromFile(string fileName)
     {
-      IEnumerable<ControlStatus> controlStatuses = null;
       using (Stream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read))
       {
-        controlStatuses = this.ReadFromStream(stream);
+        return this.ReadFromStream(stream);
       }
-      return controlStatuses;
     }
 
     /// <summary>
@@ -75,8 +73,7 @@ namespace Levfier.FileIO
     {
       // ステータスの型以外は読み込まない
       IFormatter serialize = new BinaryFormatter() { Binder = new StatusBinder() };
-      object obj = serialize.Deserialize(stream);
-      IList<ControlStatus> list = obj as IList<ControlStatus>;
+      IList<ControlStatus> list = serialize.Deserialize(stream) as IList<ControlStatus>;
       if (list == null)
         throw new FileReadFailException("ファイルの読み込みに失敗しました。");
       return list;
@@ -101,7 +98,7 @@ namespace Levfier.FileIO
     {
       if (new AssemblyName(args.Name).Name != System.Reflection.Assembly.GetExecutingAssembly().GetName().Name)
         return null;
-      string location = System.Reflection.Assembly.GetExecutingAssembly().Location.ToString();
+      string location = System.Reflection.Assembly.GetExecutingAssembly().Location;
       return System.Reflection.Assembly.LoadFrom(location);
     }
     #endregion

@@ -457,8 +457,7 @@ namespace Levfier.GUI
 		}
 		private void ConnectEditorControls(ParameterControl upperControl, ProccessorControl lowerControl)
 		{
-			LinkControl link = null;
-			link = new ParameterChainControl(upperControl, lowerControl);
+			LinkControl link = new ParameterChainControl(upperControl, lowerControl);
 			this.ampEditCanvas.Children.Insert(0, link);
 			Canvas.SetLeft(link, 0);
 			Canvas.SetTop(link, 0);
@@ -642,7 +641,7 @@ namespace Levfier.GUI
 			}
 			// Where is deferred. It filters, by exact Id, the list built here, and more than one
 			// control can match.
-			return all.Cast<EditorControl>().Where(control => control.Id == id);
+			return all.Where(control => control.Id == id);
 		}
 		#endregion Private Methods
 	}

@@ -22,8 +22,7 @@ namespace Levfier.Proccessors.Clippers
             // Gain is set in dB and converted to a linear factor once per block.
             double gain = ProccessParameter.ConvertDBToValue(gainParam.Value);
             double buf;
-            int i = 0;
-            for (i = 0; i < inputBuffer.Length; i++)
+            for (int i = 0; i < inputBuffer.Length; i++)
             {
                 // The scaled sample is clamped to [-1, 1], e.g. 1.7 becomes 1.0 and -0.4 stays
                 // -0.4.

@@ -29,9 +29,8 @@ namespace Levfier.Proccessors.Clippers
             double mixRate = mixRateParam.Value;
             double buf1 = 0.0d;
             double buf2 = 0.0d;
-            int i = 0;
 
-            for (i = 0; i < inputBuffer.Length; i++)
+            for (int i = 0; i < inputBuffer.Length; i++)
             {
                 // Equals tanh(k·g·x/2), so it always stays inside (-1, 1). With k ≈ 1.609 and g·x
                 // = 0.5: 2/(1+e^-0.805) - 1 ≈ 0.382.

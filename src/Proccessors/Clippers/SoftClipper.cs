@@ -25,9 +25,8 @@ namespace Levfier.Proccessors.Clippers
             double gain = ProccessParameter.ConvertDBToValue(gainParam.Value);
             // Natural log of Hardness, e.g. the default 2 gives about 0.693.
             double hardness = System.Math.Log(hardnessParam.Value);
-            int i = 0;
 
-            for (i = 0; i < inputBuffer.Length; i++)
+            for (int i = 0; i < inputBuffer.Length; i++)
             {
                 // Equals tanh(k·g·x/2), bounded by (-1, 1) for any gain. With k ≈ 0.693 and g·x =
                 // 1: 2/(1+0.5) - 1 ≈ 0.333. A larger Hardness steepens the curve.

@@ -75,7 +75,6 @@ namespace Levfier.Proccessors.Measuring
             double gain = ProccessParameter.ConvertDBToValue(gainParam.Value);
             double dr=decayRateParam.Value;
 
-            int i;
             lock (lockObj)
             {
                 PushBuffer(inputBuffer);
@@ -87,7 +86,7 @@ namespace Levfier.Proccessors.Measuring
 
                     CommonMath.FFT(inputReal, inputImage, out outputReal, out outputImage, bitSize);
 
-                    for (i = 0; i < frameSize; i++)
+                    for (int i = 0; i < frameSize; i++)
                     {
                         PowerSpectrum[i] = gain * Math.Sqrt(outputReal[i] * outputReal[i] + outputImage[i] * outputImage[i]);
                         // The peak hold decays by the decay rate on each refresh. At 0.8, a peak

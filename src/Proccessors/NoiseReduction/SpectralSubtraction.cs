@@ -96,7 +96,6 @@ namespace Levfier.Proccessors.NoiseReduction
         #endregion
 
         #region プロセッサプロテクテッドメソッド
-        #region プロセッサプロテクテッドメソッド
         /// <summary>
         /// 音声処理を実施します。
         /// </summary>
@@ -171,7 +170,6 @@ namespace Levfier.Proccessors.NoiseReduction
                 }
             }
         }
-        #endregion
         #endregion プロセッサプロテクテッドメソッド
 
         #region プロセッサプロテクテッドメソッド
@@ -278,7 +276,7 @@ namespace Levfier.Proccessors.NoiseReduction
         private void PushInputFrameHalf(double[] source, int startIndex)
         {
             //フレームの半分が処理対象
-            int halfFrameSize = (int)sampleCount / 2;
+            int halfFrameSize = sampleCount / 2;
             for (int i = 0; i < halfFrameSize; i++)
             {
                 rawData[i] = rawData[i + halfFrameSize];

@@ -97,7 +97,7 @@ namespace Levfier.GUI.EditorControls.Parameters
             {
                 // Keyed by IParameterHolder, so a drop target can take it without knowing the
                 // concrete control.
-                DataObject dataObj = new DataObject(typeof(IParameterHolder), (IParameterHolder)this);
+                DataObject dataObj = new DataObject(typeof(IParameterHolder), this);
                 DragDrop.DoDragDrop(this, dataObj, DragDropEffects.Move);
             }
         }

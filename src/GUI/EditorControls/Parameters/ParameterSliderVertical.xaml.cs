@@ -82,7 +82,7 @@ namespace Levfier.GUI.EditorControls.Parameters
                 slider.Value = value;
                 if (this.ProccessParameter != null)
                 {
-                    this.ProccessParameter.Value = (Double)value;
+                    this.ProccessParameter.Value = value;
                 }
             }
 

@@ -31,7 +31,6 @@ namespace Levfier.GUI.EditorControls.Parameters
             this.parameterName.Text = param.Name;
             this.ProccessParameter = param;
             this.ProccessParameter.ValueChanged += ProccessParameter_ValueChanged;
-            this.ProccessParameter = param;
         }
 
         void ProccessParameter_ValueChanged(Object sender)
