@@ -39,20 +39,20 @@ namespace Levfier.FileIO
     /// </summary>
     public void WriteToStream(Stream stream, IEnumerable<IStatusCreatable> statusCreaters)
     {
-      IFormatter serialize = new BinaryFormatter();
+      IFormatter formatter = new BinaryFormatter();
       IList<ControlStatus> controlStatuses = new List<ControlStatus>();
 
       ControlStatus status;
       foreach (IStatusCreatable control in statusCreaters)
       {
         status = control.GetStatus();
-        if (this.IsIgnore(status))
+        if (this.IsNotTerminal(status))
         {
           controlStatuses.Add(status);
         }
       }
 
-      serialize.Serialize(stream, controlStatuses);
+      formatter.Serialize(stream, controlStatuses);
     }
 
     /// <summary>
@@ -72,8 +72,8 @@ namespace Levfier.FileIO
     public IEnumerable<ControlStatus> ReadFromStream(Stream stream)
     {
       // ステータスの型以外は読み込まない
-      IFormatter serialize = new BinaryFormatter() { Binder = new StatusBinder() };
-      IList<ControlStatus> list = serialize.Deserialize(stream) as IList<ControlStatus>;
+      IFormatter formatter = new BinaryFormatter() { Binder = new StatusBinder() };
+      IList<ControlStatus> list = formatter.Deserialize(stream) as IList<ControlStatus>;
       if (list == null)
         throw new FileReadFailException("ファイルの読み込みに失敗しました。");
       return list;
@@ -84,7 +84,7 @@ namespace Levfier.FileIO
     /// <summary>
     /// 入出力端子以外であるかどうか
     /// </summary>
-    private bool IsIgnore(ControlStatus status)
+    private bool IsNotTerminal(ControlStatus status)
     {
       bool isInputTerminal = status.Name.Contains("Input");
       bool isOutputTerminal = status.Name.Contains("Output");

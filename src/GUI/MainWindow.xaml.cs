@@ -546,9 +546,9 @@ namespace Levfier.GUI
 				// Delete returns every element to remove, and each one must be IDrawable, because
 				// the Cast below throws otherwise. Each one is unsubscribed from Unselect.
 				IEnumerable<UIElement> elements = target.Delete();
-				foreach(var target2 in elements)
+				foreach(var element in elements)
 				{
-					ampEditCanvas.Children.Remove(target2);
+					ampEditCanvas.Children.Remove(element);
 				}
 				IEnumerable<IDrawable> drawers = elements.Cast<IDrawable>();
 				foreach(IDrawable drawer in drawers)
@@ -597,19 +597,19 @@ namespace Levfier.GUI
 
 		private void LoadMenu_Click(object sender, RoutedEventArgs e)
 		{
-			var sfd = new System.Windows.Forms.OpenFileDialog();
+			var ofd = new System.Windows.Forms.OpenFileDialog();
 
 			//[ファイルの種類]ボックスに表示される選択肢を設定
-			sfd.Filter = "Amp File(*.amp)|*.amp";
-			sfd.Title = "Select a file to load";
-			sfd.RestoreDirectory = true;
+			ofd.Filter = "Amp File(*.amp)|*.amp";
+			ofd.Title = "Select a file to load";
+			ofd.RestoreDirectory = true;
 			
-			if (sfd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+			if (ofd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 			{
 				AmplifierFile file = new AmplifierFile();
 				// The file is read before the canvas is cleared, so a read that throws leaves the
 				// current design untouched.
-				IEnumerable<ControlStatus> statuses = file.ReadFromFile(sfd.FileName);
+				IEnumerable<ControlStatus> statuses = file.ReadFromFile(ofd.FileName);
 				this.DeleteAllControlFromCanvas();
 				this.LoadStatuses(statuses);
 			}

@@ -38,18 +38,18 @@ namespace Levfier.GUI.EditorControls
         {
             // Only data stored under the IParameterHolder type key, as the parameter slider's drag
             // sets it up, gives a holder here. Anything else gives null and is ignored.
-            IParameterHolder obj = e.Data.GetData(typeof(IParameterHolder)) as IParameterHolder;
+            IParameterHolder holder = e.Data.GetData(typeof(IParameterHolder)) as IParameterHolder;
             //登録したものいがいは無視
-            if (obj != null)
+            if (holder != null)
             {
                 //ProccesserPropertyEditorの登録
-                ProccessParameter pp = obj.ProccessParameter;
+                ProccessParameter param = holder.ProccessParameter;
                 
                 // The dialog adds the knob to mainParameterStack itself when Create succeeds.
                 // ShowDialog blocks until the dialog closes.
-                KnobControlCreateWindow kc = new KnobControlCreateWindow(pp, this.mainParameterStack);
-                kc.ShowDialog();
-                kc.Activate();
+                KnobControlCreateWindow createWindow = new KnobControlCreateWindow(param, this.mainParameterStack);
+                createWindow.ShowDialog();
+                createWindow.Activate();
             }
         }
 

@@ -79,7 +79,7 @@ namespace Levfier.Proccessors.Chains
 				double value = input[i];
 				// The peak is taken before clamping, so an input of 1.5 reports 1.5 even though
 				// 1.0 is stored.
-				double tmp = System.Math.Abs(value);
+				double magnitude = System.Math.Abs(value);
 				if (value > MaxValue)
 				{
 					value = MaxValue;
@@ -89,9 +89,9 @@ namespace Levfier.Proccessors.Chains
 					value = MinValue;
 				}
 
-				if (maxValue < tmp)
+				if (maxValue < magnitude)
 				{
-					maxValue = tmp;
+					maxValue = magnitude;
 				}
 
 				// The input must not be longer than this buffer.

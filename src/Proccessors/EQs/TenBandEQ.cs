@@ -49,20 +49,20 @@ namespace Levfier.Proccessors.EQs
 			{
 				// Octave spacing from 31.25 Hz gives 31.25, 62.5, 125 and so on up to 16000 Hz at
 				// i = 9.
-				double temp = MinFreq * Math.Pow(2, i);
+				double freq = MinFreq * Math.Pow(2, i);
 				peaks[i] = new PeakIIR();
 				peaks[i].GetParameters()["Freq[Hz]"].MaxValue = 20000;
-				peaks[i].GetParameters()["Freq[Hz]"].Value = temp;
+				peaks[i].GetParameters()["Freq[Hz]"].Value = freq;
 				peaks[i].GetParameters()["QFactor"].Value = DefaultQFuctor;
 
 				// Names become the parameter keys: 125 gives "125" and 2000 gives "2.0k".
-				if (temp < 1000.0)
+				if (freq < 1000.0)
 				{
-					peaks[i].GetParameters()["Gain[dB]"].Name = temp.ToString("F0");
+					peaks[i].GetParameters()["Gain[dB]"].Name = freq.ToString("F0");
 				}
 				else
 				{
-					peaks[i].GetParameters()["Gain[dB]"].Name = (temp / 1000).ToString("F1") + "k";
+					peaks[i].GetParameters()["Gain[dB]"].Name = (freq / 1000).ToString("F1") + "k";
 				}
 
 				

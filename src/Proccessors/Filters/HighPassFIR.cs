@@ -24,11 +24,11 @@ namespace Levfier.Proccessors.Filters
             for (int n = 0; n < filterLength; n++)
             {
                 // Centres the sinc on the middle tap; for a length of 64, n runs from -32 to 31.
-                int npn = n - filterLength / 2;
+                int offsetFromCenter = n - filterLength / 2;
                 // High pass is an impulse minus a windowed low-pass sinc of the same cutoff.
                 coefficientValues[n] =
                         CommonMath.GetHammingWindowValue(n,filterLength) *
-                        (CommonMath.Sinc(Math.PI * (npn)) - 2 * fc * CommonMath.Sinc(2 * Math.PI * fc * npn));
+                        (CommonMath.Sinc(Math.PI * (offsetFromCenter)) - 2 * fc * CommonMath.Sinc(2 * Math.PI * fc * offsetFromCenter));
             }
         }
     }

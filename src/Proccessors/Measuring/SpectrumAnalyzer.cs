@@ -73,7 +73,7 @@ namespace Levfier.Proccessors.Measuring
         {
      
             double gain = ProccessParameter.ConvertDBToValue(gainParam.Value);
-            double dr=decayRateParam.Value;
+            double decayRate=decayRateParam.Value;
 
             lock (lockObj)
             {
@@ -91,7 +91,7 @@ namespace Levfier.Proccessors.Measuring
                         PowerSpectrum[i] = gain * Math.Sqrt(outputReal[i] * outputReal[i] + outputImage[i] * outputImage[i]);
                         // The peak hold decays by the decay rate on each refresh. At 0.8, a peak
                         // falls to about 33% after five refreshes.
-                        MaxPowerSpectrum[i] *= dr;
+                        MaxPowerSpectrum[i] *= decayRate;
                         if (MaxPowerSpectrum[i] < PowerSpectrum[i])
                         {
                             MaxPowerSpectrum[i] = PowerSpectrum[i];
@@ -157,24 +157,24 @@ namespace Levfier.Proccessors.Measuring
                 sampleCount = VSTParameterManager.GetInstance().SampleCount;
 
                 frameSize = 1;
-                int c = 0;
+                int exp = 0;
                 // frameSize becomes the smallest power of two at or above the sample count. For
                 // 512 samples it is 512 with bitSize 9.
                 while (frameSize < sampleCount)
                 {
-                    frameSize = (int)Math.Pow(2, c);
-                    bitSize = c;
-                    c++;
+                    frameSize = (int)Math.Pow(2, exp);
+                    bitSize = exp;
+                    exp++;
                 }
 
-                int j = bitSize;
+                int minExp = bitSize;
                 // Doubles the frame until the bin width is at or below the accuracy. At 44100 Hz
                 // and 50 Hz accuracy, 512 becomes 1024, giving about 43 Hz.
                 while (sampleRate / frameSize > accuracy)
                 {
-                    frameSize = (int)Math.Pow(2, j);
-                    bitSize = j;
-                    j++;
+                    frameSize = (int)Math.Pow(2, minExp);
+                    bitSize = minExp;
+                    minExp++;
                 }
 
                 FreqAccuracy = sampleRate / frameSize;

@@ -65,7 +65,7 @@ namespace Levfier.Proccessors.NoiseReduction
                 // Scales the learned noise power before it is subtracted; 0 dB subtracts it as
                 // learned.
                 double effect = ProccessParameter.ConvertDBToValue(reductionParam.Value);
-                double tmp = 0;
+                double power = 0;
                 double scale = 0;
 
                 for (int g = 0; g < 2; g++)
@@ -77,16 +77,16 @@ namespace Levfier.Proccessors.NoiseReduction
 
                     for (int i = 0; i < frameSize; i++)
                     {
-                        tmp = outputReal[i] * outputReal[i] + outputImage[i] * outputImage[i];
+                        power = outputReal[i] * outputReal[i] + outputImage[i] * outputImage[i];
                 
                         if (mode == ReductionMode)
                         {
                             // Empty bins are zeroed to avoid dividing by zero.
-                            if (0 != tmp)
+                            if (0 != power)
                             {
                                 // Power subtraction ratio: a bin with power 4 and noise 1 keeps a
                                 // scale of 0.75.
-                                scale = (tmp - learningPower[i] * effect) / tmp;
+                                scale = (power - learningPower[i] * effect) / power;
                             }
                             else
                             { scale = 0; }
@@ -106,9 +106,9 @@ namespace Levfier.Proccessors.NoiseReduction
                         {
                             //Adding of Learning Data. average mode or maxhold mode.
                             if (maxHold == AverageMode)
-                            { learningPower[i] += tmp; }
-                            else if (maxHold == MaxHoldMode && tmp > learningPower[i])
-                            { learningPower[i] = tmp; }
+                            { learningPower[i] += power; }
+                            else if (maxHold == MaxHoldMode && power > learningPower[i])
+                            { learningPower[i] = power; }
                         }
 
                     }
@@ -228,20 +228,20 @@ namespace Levfier.Proccessors.NoiseReduction
                 sampleCount = VSTParameterManager.GetInstance().SampleCount;
 
                 frameSize = 1;
-                int c = 0;
+                int exp = 0;
                 while (frameSize < sampleCount)
                 {
-                    frameSize = (int)Math.Pow(2, c);
-                    bitSize = c;
-                    c++;
+                    frameSize = (int)Math.Pow(2, exp);
+                    bitSize = exp;
+                    exp++;
                 }
 
-                int j = bitSize;
+                int minExp = bitSize;
                 while (sampleRate / frameSize > accuracy)
                 {
-                    frameSize = (int)Math.Pow(2, j);
-                    bitSize = j;
-                    j++;
+                    frameSize = (int)Math.Pow(2, minExp);
+                    bitSize = minExp;
+                    minExp++;
                 }
 
                 rawData = new double[sampleCount];

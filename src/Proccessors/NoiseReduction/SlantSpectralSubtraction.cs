@@ -149,20 +149,20 @@ namespace Levfier.Proccessors.NoiseReduction
                 sampleCount = VSTParameterManager.GetInstance().SampleCount;
 
                 frameSize = 1;
-                int c = 0;
+                int exp = 0;
                 while (frameSize < sampleCount)
                 {
-                    frameSize = (int)Math.Pow(2, c);
-                    bitSize = c;
-                    c++;
+                    frameSize = (int)Math.Pow(2, exp);
+                    bitSize = exp;
+                    exp++;
                 }
 
-                int j = bitSize;
+                int minExp = bitSize;
                 while (sampleRate / frameSize > accuracy)
                 {
-                    frameSize = (int)Math.Pow(2, j);
-                    bitSize = j;
-                    j++;
+                    frameSize = (int)Math.Pow(2, minExp);
+                    bitSize = minExp;
+                    minExp++;
                 }
 
                 rawData = new double[sampleCount];

@@ -63,27 +63,27 @@ namespace Levfier.Proccessors.Test
             }
             else
             {
-                double tmp = 0;
+                double magnitude = 0;
                 for (int i = 0; i < inputBuffer.Length; i++)
                 {
-                    tmp = Math.Abs(inputBuffer[i]);
-                    if (max < tmp)
+                    magnitude = Math.Abs(inputBuffer[i]);
+                    if (max < magnitude)
                     {
-                        max = tmp;
+                        max = magnitude;
                     }
                 }
             }
             // The last input of the round: the output is built before the counter runs on.
             if (upperConnectNum <= (callNum + 1))
             {
-                double val = ProccessParameter.ConvertDBToValue(gainParam.Value);
+                double gain = ProccessParameter.ConvertDBToValue(gainParam.Value);
                 for (int i = 0; i < inputBuffer.Length; i++)
                 {
                     // Ramps linearly from the previous round's peak to this round's over the
                     // block, which avoids a step in gain; with maxOld 0, max 1 and length 4 the
                     // factors are 0, 0.25, 0.5 and 0.75. Bypassed, the main input passes unchanged.
                     double strength = maxOld + ((max - maxOld) * i / inputBuffer.Length);
-                    outputBuffer[i] = bypass ? mainInput[i] : mainInput[i] * strength * val;
+                    outputBuffer[i] = bypass ? mainInput[i] : mainInput[i] * strength * gain;
 
                 }
                 // Resets the peak for the next round and keeps it as the start of the next ramp.

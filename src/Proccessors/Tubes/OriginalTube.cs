@@ -169,11 +169,11 @@ namespace Levfier.Proccessors.Tubes
         {
             // Shared shelf frequency; the default 7 gives 125 × 8 = 1000 Hz, and the range 0 to 20
             // covers 125 to 2625 Hz.
-            double val = CoarseFineBaseFreq * (1 + coarseFineParam.Value);
+            double freq = CoarseFineBaseFreq * (1 + coarseFineParam.Value);
             // The pre and post shelves get the same frequency so that the post stage's opposite
             // gain mirrors the pre stage.
-            highShelfIirPre.GetParameters()["Freq[Hz]"].Value = val;
-            highShelfIirPost.GetParameters()["Freq[Hz]"].Value = val;
+            highShelfIirPre.GetParameters()["Freq[Hz]"].Value = freq;
+            highShelfIirPost.GetParameters()["Freq[Hz]"].Value = freq;
         }
 
         /// <summary>
@@ -182,11 +182,11 @@ namespace Levfier.Proccessors.Tubes
         /// <param name="sender"></param>
         private void CoarseFineStrength_ValueChanged(object sender)
         {
-            double val = coarseFineStrengthParam.Value;
-            highShelfIirPre.GetParameters()["Gain[dB]"].Value = val;
+            double gain = coarseFineStrengthParam.Value;
+            highShelfIirPre.GetParameters()["Gain[dB]"].Value = gain;
             // The post shelf gets the negated gain, so the pre emphasis is undone after clipping
             // and mainly the clipping character changes.
-            highShelfIirPost.GetParameters()["Gain[dB]"].Value = -val;
+            highShelfIirPost.GetParameters()["Gain[dB]"].Value = -gain;
         }
 
 

@@ -32,19 +32,19 @@ namespace Levfier.GUI.EditorControls.Chains
       elements.Add(line);
 
       // 中間地点の矢印
-      Point clearPoint = new Point((upper.X + lower.X) / 2, (upper.Y + lower.Y) / 2);
+      Point middlePoint = new Point((upper.X + lower.X) / 2, (upper.Y + lower.Y) / 2);
       Polygon triangle = new Polygon();
-      triangle.Points.Add(clearPoint);
+      triangle.Points.Add(middlePoint);
 
       double theta = Math.Atan2(lower.Y - upper.Y, lower.X - upper.X);
       double nextX, nextY;
       nextX = -TriangleWidth * Math.Cos(theta) - TriangleHeight * Math.Sin(theta);
       nextY = -TriangleWidth * Math.Sin(theta) + TriangleHeight * Math.Cos(theta);
-      triangle.Points.Add(new Point(clearPoint.X + nextX, clearPoint.Y + nextY));
+      triangle.Points.Add(new Point(middlePoint.X + nextX, middlePoint.Y + nextY));
 
       nextX = -TriangleWidth * Math.Cos(theta) + TriangleHeight * Math.Sin(theta);
       nextY = -TriangleWidth * Math.Sin(theta) - TriangleHeight * Math.Cos(theta);
-      triangle.Points.Add(new Point(clearPoint.X + nextX, clearPoint.Y + nextY));
+      triangle.Points.Add(new Point(middlePoint.X + nextX, middlePoint.Y + nextY));
       triangle.Fill = this.Stroke;
       elements.Add(triangle);
 

@@ -22,11 +22,11 @@ namespace Levfier.GUI.EditorControls.Measuring
         bool Update(int freqMode, int powerMode);
 
         /// <summary>
-        /// 指定した更新頻度を乗算して描画する場所を拡大します,
+        /// ホイールの回転量に応じて、指定したX座標を中心に描画を拡大・縮小します。
         /// </summary>
-        /// <param name="value1">更新頻度</param>
-        /// <param name="value2">最後に保持する描画数</param>
-        void Zoom(int value1, int value2);
+        /// <param name="delta">ホイールの回転量</param>
+        /// <param name="x">拡大・縮小の中心となるX座標</param>
+        void Zoom(int delta, int x);
 
         /// <summary>
         /// 指定した距離の分だけ直前の描画位置から移動させます。

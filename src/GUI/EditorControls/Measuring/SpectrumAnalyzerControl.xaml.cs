@@ -51,8 +51,8 @@ namespace Levfier.GUI.EditorControls.Measuring
         /// </summary>
         public override UserControl GetPropertyEditorView()
         {
-            IProccessable t = GetProccessor();
-            if (t == null || t.GetParameters().Count == 0)
+            IProccessable proc = GetProccessor();
+            if (proc == null || proc.GetParameters().Count == 0)
             {
                 return null;
             }
@@ -60,7 +60,7 @@ namespace Levfier.GUI.EditorControls.Measuring
             {
                 return view;
             }
-            view = new SpectrumAnalyzerView(t as Levfier.Proccessors.Measuring.SpectrumAnalyzer, t.GetParameters());
+            view = new SpectrumAnalyzerView(proc as Levfier.Proccessors.Measuring.SpectrumAnalyzer, proc.GetParameters());
             return view;
 
         }

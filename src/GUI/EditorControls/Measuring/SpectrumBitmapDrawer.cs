@@ -113,10 +113,10 @@ namespace Levfier.GUI.EditorControls.Measuring
             return true;
         }
 
-        public void Zoom(int p, int x)
+        public void Zoom(int delta, int x)
         {
             this.preZoomValue = this.zoomValue;
-            this.zoomValue *= Math.Pow(2.0, p / ZoomGain);
+            this.zoomValue *= Math.Pow(2.0, delta / ZoomGain);
             this.zeroAxis = x;
             // Keeps the content under the cursor in place. Example: offset 0, zoom 1 to 2, x 100
             // gives offset -100, and content once at 100 is drawn at 2*100-100 = 100.

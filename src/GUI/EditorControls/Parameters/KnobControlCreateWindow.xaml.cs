@@ -26,8 +26,8 @@ namespace Levfier.GUI.EditorControls.Parameters
             this.paramName.Text = param.Name;
             this.param = param;
 
-            ParameterSlider userControl = new ParameterSlider();
-            ParameterSlider userControl2 = new ParameterSlider();
+            ParameterSlider maxSlider = new ParameterSlider();
+            ParameterSlider minSlider = new ParameterSlider();
 
             // Max and Min are edited through separate parameters that copy the target's range and
             // step, so the target's own value is never touched here. Max starts at the top of the
@@ -39,9 +39,9 @@ namespace Levfier.GUI.EditorControls.Parameters
             this.maxParam.MinValue = param.MinValue;
             this.maxParam.Step = param.Step;
 
-            userControl.RegisterParam(this.maxParam);
+            maxSlider.RegisterParam(this.maxParam);
 
-            this.stack.Children.Add(userControl);
+            this.stack.Children.Add(maxSlider);
 
             // Min starts at the bottom of the range and may move over the same full span as Max.
             this.minParam = new ProccessParameter();
@@ -51,9 +51,9 @@ namespace Levfier.GUI.EditorControls.Parameters
             this.minParam.MinValue = param.MinValue;
             this.minParam.Step = param.Step;
 
-            userControl2.RegisterParam(this.minParam);
+            minSlider.RegisterParam(this.minParam);
 
-            this.stack.Children.Add(userControl2);
+            this.stack.Children.Add(minSlider);
 
             this.addTargetPanel = panel;
         }
