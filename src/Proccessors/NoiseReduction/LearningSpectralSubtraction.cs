@@ -52,8 +52,8 @@ namespace Levfier.Proccessors.NoiseReduction
 
         public LearningSpectralSubtraction()
         {
-            VSTParameterManager.GetInstance().SampleCountChanged += new ValueChanged(SpectralSubtraction_SampleCountChanged);
-            VSTParameterManager.GetInstance().SampleRateChanged += new ValueChanged(SpectralSubtraction_SampleCountChanged);
+            VSTParameterManager.GetInstance().SampleCountChanged += new ValueChanged(LearningSpectralSubtraction_SampleCountChanged);
+            VSTParameterManager.GetInstance().SampleRateChanged += new ValueChanged(LearningSpectralSubtraction_SampleCountChanged);
         }
 
         protected override void InnerProccess(double[] inputBuffer, double[] outputBuffer)
@@ -262,7 +262,7 @@ namespace Levfier.Proccessors.NoiseReduction
             }
         }
 
-        private void SpectralSubtraction_SampleCountChanged(double value)
+        private void LearningSpectralSubtraction_SampleCountChanged(double value)
         {
             InitFFT();
         }

@@ -29,8 +29,8 @@ namespace Levfier.Proccessors.NoiseReduction
 
         public SlantSpectralSubtraction()
         {
-            VSTParameterManager.GetInstance().SampleCountChanged += new ValueChanged(SpectralSubtraction_SampleCountChanged);
-            VSTParameterManager.GetInstance().SampleRateChanged += new ValueChanged(SpectralSubtraction_SampleCountChanged);
+            VSTParameterManager.GetInstance().SampleCountChanged += new ValueChanged(SlantSpectralSubtraction_SampleCountChanged);
+            VSTParameterManager.GetInstance().SampleRateChanged += new ValueChanged(SlantSpectralSubtraction_SampleCountChanged);
         }
 
         protected override void InnerProccess(double[] inputBuffer, double[] outputBuffer)
@@ -181,7 +181,7 @@ namespace Levfier.Proccessors.NoiseReduction
             }
         }
 
-        private void SpectralSubtraction_SampleCountChanged(double value)
+        private void SlantSpectralSubtraction_SampleCountChanged(double value)
         {
             InitFFT();
         }

@@ -110,8 +110,8 @@ namespace Levfier.Proccessors.NoiseReduction
         {
             // Both events share one handler because a change in either sample count or sample rate
             // changes the frame size, so all FFT arrays must be rebuilt.
-            VSTParameterManager.GetInstance().SampleCountChanged += new ValueChanged(SpectralSubtraction_SampleCountChanged);
-            VSTParameterManager.GetInstance().SampleRateChanged += new ValueChanged(SpectralSubtraction_SampleCountChanged);
+            VSTParameterManager.GetInstance().SampleCountChanged += new ValueChanged(SpectralGate_SampleCountChanged);
+            VSTParameterManager.GetInstance().SampleRateChanged += new ValueChanged(SpectralGate_SampleCountChanged);
         }
         #endregion
 
@@ -312,7 +312,7 @@ namespace Levfier.Proccessors.NoiseReduction
             }
         }
 
-        private void SpectralSubtraction_SampleCountChanged(double value)
+        private void SpectralGate_SampleCountChanged(double value)
         {
             InitFFT();
         }
