@@ -26,8 +26,6 @@ namespace Levfier.GUI.EditorControls.Chains
       upper.SetParameterChainControl(this);
       lower.DependencyControls.Add(this);
       this.lineCreater = new ChainLineCreater();
-      this.Width = 5000;
-      this.Height = 5000;
       this.lineCreater.Stroke = this.normalBrush;
       this.Update();
 
