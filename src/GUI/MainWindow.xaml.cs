@@ -327,13 +327,13 @@ namespace Levfier.GUI
 
 		private void SetDragEventHundler(EditorControl element)
 		{
-			element.MouseLeftButtonDown += this.EditroControl_MouseLeftButtonDown;
+			element.MouseLeftButtonDown += this.EditorControl_MouseLeftButtonDown;
 			element.MouseLeftButtonUp += this.EditorControl_MouseLeftButtonUp;
 			element.MouseMove += EditorControl_MouseMove;
 			this.Unselect += element.Unselect;
 		}
 
-		private void EditroControl_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+		private void EditorControl_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
 		{
 			UIElement element = sender as UIElement;
 			// In chain mode the press only records the upper end. There is no capture and no

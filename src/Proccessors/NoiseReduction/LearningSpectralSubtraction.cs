@@ -34,7 +34,7 @@ namespace Levfier.Proccessors.NoiseReduction
         private double[] inputImage;
         private double[] outputReal;
         private double[] outputImage;
-        private double[][] reulstReal;
+        private double[][] resultReal;
         private double[][] resultImage;
         private double[] preResult;
         private double[] window;
@@ -119,22 +119,22 @@ namespace Levfier.Proccessors.NoiseReduction
 
                     // Both hops must be inverted before overlap-add, since output mixes hop 0 with hop
                     // 1.
-                    CommonMath.IFFT(outputReal, outputImage, out reulstReal[g], out resultImage[g], bitSize);
+                    CommonMath.IFFT(outputReal, outputImage, out resultReal[g], out resultImage[g], bitSize);
                 }
 
                 for (int i = 0; i < halfSampleCount; i++)
                 {
                     // The first half overlaps with the tail saved from the previous block.
-                    outputBuffer[i] = reulstReal[0][i] + preResult[i];
+                    outputBuffer[i] = resultReal[0][i] + preResult[i];
                 }
                 for (int i = halfSampleCount; i < sampleCount; i++)
                 {
-                    outputBuffer[i] = reulstReal[0][i] + reulstReal[1][i - halfSampleCount];
+                    outputBuffer[i] = resultReal[0][i] + resultReal[1][i - halfSampleCount];
                 }
                 for (int i = 0; i < halfSampleCount; i++)
                 {
                     // Saves the tail of the second hop for the next block's overlap.
-                    preResult[i] = reulstReal[1][i + halfSampleCount];
+                    preResult[i] = resultReal[1][i + halfSampleCount];
                 }
             }
         }
@@ -247,7 +247,7 @@ namespace Levfier.Proccessors.NoiseReduction
                 rawData = new double[sampleCount];
                 inputReal = new double[frameSize];
                 inputImage = new double[frameSize];
-                reulstReal = new double[2][];
+                resultReal = new double[2][];
                 resultImage = new double[2][];
                 window = new double[sampleCount];
                 // Holds half a block of overlap tail.

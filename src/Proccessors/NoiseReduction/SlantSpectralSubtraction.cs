@@ -18,7 +18,7 @@ namespace Levfier.Proccessors.NoiseReduction
         private double[] inputImage;
         private double[] outputReal;
         private double[] outputImage;
-        private double[][] reulstReal;
+        private double[][] resultReal;
         private double[][] resultImage;
         private double[] preResult;
         private double[] window;
@@ -67,22 +67,22 @@ namespace Levfier.Proccessors.NoiseReduction
                         }
                     }
 
-                    CommonMath.IFFT(outputReal, outputImage, out reulstReal[g], out resultImage[g], bitSize);
+                    CommonMath.IFFT(outputReal, outputImage, out resultReal[g], out resultImage[g], bitSize);
                 }
 
                 for (int i = 0; i < halfSampleCount; i++)
                 {
                     // Overlap-add with the tail of the previous block.
-                    outputBuffer[i] = reulstReal[0][i] + preResult[i];
+                    outputBuffer[i] = resultReal[0][i] + preResult[i];
                 }
                 for (int i = halfSampleCount; i < sampleCount; i++)
                 {
-                    outputBuffer[i] = reulstReal[0][i] + reulstReal[1][i - halfSampleCount];
+                    outputBuffer[i] = resultReal[0][i] + resultReal[1][i - halfSampleCount];
                 }
                 for (int i = 0; i < halfSampleCount; i++)
                 {
                     // Keeps the second half of hop 1 for the next block.
-                    preResult[i] = reulstReal[1][i + halfSampleCount];
+                    preResult[i] = resultReal[1][i + halfSampleCount];
                 }
             }
         }
@@ -168,7 +168,7 @@ namespace Levfier.Proccessors.NoiseReduction
                 rawData = new double[sampleCount];
                 inputReal = new double[frameSize];
                 inputImage = new double[frameSize];
-                reulstReal = new double[2][];
+                resultReal = new double[2][];
                 resultImage = new double[2][];
                 window = new double[sampleCount];
                 preResult = new double[sampleCount >> 1];

@@ -71,7 +71,7 @@ namespace Levfier.Proccessors.NoiseReduction
         /// <summary>
         /// 処理後の各音声フレームの具象配列
         /// </summary>
-        private double[][] reulstReal;
+        private double[][] resultReal;
 
         /// <summary>
         /// 処理後の各音声フレームの虚数配列
@@ -176,23 +176,23 @@ namespace Levfier.Proccessors.NoiseReduction
                         outputImage[j] *= gate[j];             
                     }
 
-                    CommonMath.IFFT(outputReal, outputImage, out reulstReal[i], out resultImage[i], bitSize); //IFFT  
+                    CommonMath.IFFT(outputReal, outputImage, out resultReal[i], out resultImage[i], bitSize); //IFFT  
                 }
                 // The output is assembled from only the real parts of the inverse transforms; indexes
                 // past sampleCount are never read, so padded tail samples are dropped.
                 for (int i = 0; i < halfFrameSize; i++)
                 {
-                    outputBuffer[i] = reulstReal[0][i] + preResult[i];
+                    outputBuffer[i] = resultReal[0][i] + preResult[i];
                 }
                 for (int i = halfFrameSize; i < sampleCount; i++)
                 {
-                    outputBuffer[i] = reulstReal[0][i] + reulstReal[1][i - halfFrameSize];
+                    outputBuffer[i] = resultReal[0][i] + resultReal[1][i - halfFrameSize];
                 }
                 for (int i = 0; i < halfFrameSize; i++)
                 {
                     // The tail of the second frame is saved to overlap with the next call's first
                     // frame.
-                    preResult[i] = reulstReal[1][i + halfFrameSize];
+                    preResult[i] = resultReal[1][i + halfFrameSize];
                 }
             }
         }
@@ -297,7 +297,7 @@ namespace Levfier.Proccessors.NoiseReduction
                 inputImage = new double[frameSize];
 
 
-                reulstReal = new double[2][];
+                resultReal = new double[2][];
                 resultImage = new double[2][];
 
                 window = new double[sampleCount];

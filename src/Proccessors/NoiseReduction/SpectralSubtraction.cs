@@ -60,7 +60,7 @@ namespace Levfier.Proccessors.NoiseReduction
         /// <summary>
         /// 処理後の各音声フレームの具象配列
         /// </summary>
-        private double[][] reulstReal;
+        private double[][] resultReal;
         /// <summary>
         /// 処理後の各音声フレームの虚数配列
         /// </summary>
@@ -150,23 +150,23 @@ namespace Levfier.Proccessors.NoiseReduction
 
                     // Only the real output is combined below; the imaginary result is kept but not
                     // read.
-                    CommonMath.IFFT(outputReal, outputImage, out reulstReal[i], out resultImage[i], bitSize);//逆フーリエ変換  
+                    CommonMath.IFFT(outputReal, outputImage, out resultReal[i], out resultImage[i], bitSize);//逆フーリエ変換  
                 }
 
                 // 50% overlap-add: the first half adds in the tail carried over from the previous
                 // call.
                 for (int i = 0; i < halfFrameSize; i++)
                 {
-                    outputBuffer[i] = reulstReal[0][i] + preResult[i];
+                    outputBuffer[i] = resultReal[0][i] + preResult[i];
                 }
                 for (int i = halfFrameSize; i < sampleCount; i++)
                 {
-                    outputBuffer[i] = reulstReal[0][i] + reulstReal[1][i - halfFrameSize];
+                    outputBuffer[i] = resultReal[0][i] + resultReal[1][i - halfFrameSize];
                 }
                 for (int i = 0; i < halfFrameSize; i++)
                 {
                     // The tail of this call's second frame, kept for the next call.
-                    preResult[i] = reulstReal[1][i + halfFrameSize];
+                    preResult[i] = resultReal[1][i + halfFrameSize];
                 }
             }
         }
@@ -249,7 +249,7 @@ namespace Levfier.Proccessors.NoiseReduction
                 inputImage = new double[frameSize];
 
 
-                reulstReal = new double[2][];
+                resultReal = new double[2][];
                 resultImage = new double[2][];
 
 
